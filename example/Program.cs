@@ -99,7 +99,7 @@ public class Scene
     public void Run(string line)
     {
         int frames = 1;
-        float scroll = 0;
+        Input.scroll = 0;
         Input.down.Clear();
         foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
@@ -107,19 +107,16 @@ public class Scene
             if (word.StartsWith('*'))
                 frames = int.Parse(word.Substring(1));
             else if (parts[0] == "scroll")
-                scroll = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                Input.scroll = float.Parse(parts[1], CultureInfo.InvariantCulture);
             else if (parts.Length == 2)
                 Type(parts[0], parts[1]);
-            else if (word.Contains(','))
-                Input.mousePosition = new Vector3(float.Parse(word.Split(',')[0]), float.Parse(word.Split(',')[1]), 0);
+            else if (word.Split(',') is [string x, string y])
+                Input.mousePosition = new Vector3(float.Parse(x), float.Parse(y), 0);
             else
                 Input.down.Add(Enum.Parse<KeyCode>(word));
         }
         for (int i = 0; i < frames; i++)
-        {
-            Input.scroll = scroll;
             Engine.Frame(Input.GetMouseButtonDown(0) ? Clicked() : null);
-        }
     }
 
     /// A user types the text into the field, or clicks the toggle on or off; its event fires.
