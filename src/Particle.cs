@@ -65,9 +65,9 @@ public class Particle : MonoBehaviour
     // Other
     void OnMouseDown () {
         Debug.Log ("Clicked");
-        // Only a middle-button click while delete mode is on removes the particle; OnDisable then
-        // drops it from the simulation.
-        if (Input.GetMouseButton (2) && Player.Instance.DeleteModeActive.isOn)
+        // A left click while delete mode is on removes the particle; OnDisable then drops it from
+        // the simulation.
+        if (Input.GetMouseButton (0) && Player.Instance.DeleteModeActive.isOn)
             Destroy (gameObject);
     }
 }

@@ -134,13 +134,14 @@ public class JobTests
     }
 
     [Fact]
-    public void DeleteModeRemovesAParticleClickedWithTheMiddleButtonHeld()
+    public void DeleteModeRemovesAClickedParticle()
     {
-        Scene scene = Play("scroll=-1 C", "400,300 Mouse0", "C", "V", "");
+        Scene scene = Play("scroll=-1 C", "400,300 Mouse0", "C", "400,300 Mouse0");
+        Assert.Single(Particles);
+        scene.Run("V");
+        scene.Run("");
         Assert.Equal("Delete", scene.Player.CursorVFX.sprite.name);
         Assert.Contains("Clicked", Log(() => scene.Run("400,300 Mouse0")));
-        Assert.Single(Particles);
-        scene.Run("400,300 Mouse0 Mouse2");
         Assert.Empty(Particles);
         Assert.Equal(0, Arrow(5, 0).VFX.localScale.x);
     }
