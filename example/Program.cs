@@ -146,7 +146,7 @@ public class Scene
     {
         float size = Camera.main.orthographicSize;
         Vector3 camera = Camera.main.transform.position;
-        var point = new Vector3((Input.mousePosition.x / Screen.width * 2 - 1) * size * 4 / 3 + camera.x, (Input.mousePosition.y / Screen.height * 2 - 1) * size + camera.y, 0);
+        var point = new Vector3((Input.mousePosition.x / Screen.width * 2 - 1) * size * Camera.main.aspect + camera.x, (Input.mousePosition.y / Screen.height * 2 - 1) * size + camera.y, 0);
         return Object.FindObjectsOfType<Particle>().FirstOrDefault(p => Vector2.Distance(p.transform.position, point) <= 0.5f)?.gameObject;
     }
 

@@ -89,9 +89,9 @@ public class Player : MonoBehaviour
     private void GetInputs()
     {
         // Maps the mouse pixel to world space around the camera: x/width runs 0..1, then spans
-        // ±orthographicSize. The 4/3 factor assumes a 4:3 aspect rather than reading
-        // Camera.aspect; at size 8 the left screen edge lands 10.67 units left of the camera.
-        Cursor.position = new Vector3((Input.mousePosition.x / Screen.width * Camera.main.orthographicSize * 2 - Camera.main.orthographicSize) * (4f/3f) + Camera.main.transform.position.x, Input.mousePosition.y / Screen.height * Camera.main.orthographicSize * 2 - Camera.main.orthographicSize + Camera.main.transform.position.y, 0);
+        // ±orthographicSize, widened by the camera's aspect; on a 4:3 screen at size 8 the left
+        // screen edge lands 10.67 units left of the camera.
+        Cursor.position = new Vector3((Input.mousePosition.x / Screen.width * Camera.main.orthographicSize * 2 - Camera.main.orthographicSize) * Camera.main.aspect + Camera.main.transform.position.x, Input.mousePosition.y / Screen.height * Camera.main.orthographicSize * 2 - Camera.main.orthographicSize + Camera.main.transform.position.y, 0);
 
         // Clicks with mouse x at 600 pixels or more are ignored, leaving that screen area free for
         // the UI.

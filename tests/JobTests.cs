@@ -157,6 +157,11 @@ public class JobTests
         scene.Run("scroll=5");
         Assert.Equal(1, scene.Player.Zoom);
         Assert.Equal(1, Camera.main.orthographicSize);
+        // On a 2:1 screen the right edge is twice the camera size right of its centre.
+        Screen.width = 1200;
+        scene.Run("1200,300");
+        Screen.width = 800;
+        Assert.Equal(2, scene.Player.Cursor.position.x, 3);
     }
 
     [Fact]

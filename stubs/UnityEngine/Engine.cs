@@ -99,6 +99,8 @@ namespace UnityEngine
     {
         public static Camera main;
         public float orthographicSize = 5;
+        /// Width over height of the screen, which the camera fills.
+        public float aspect => (float)Screen.width / Screen.height;
     }
 
     public class SpriteRenderer : Component
@@ -133,9 +135,10 @@ namespace UnityEngine
         public const float deltaTime = 0.02f;
     }
 
+    /// The window the game runs in: 800 x 600 unless a test resizes it.
     public static class Screen
     {
-        public const int width = 800, height = 600;
+        public static int width = 800, height = 600;
     }
 
     public static class Debug
