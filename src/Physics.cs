@@ -34,8 +34,7 @@ public static class Physics {
             if(!other_particle.FreezeElectroMagneticForce)
                 force_vector += ElectroMagneticForce (particle, other_particle) * (particle.transform.position - other_particle.transform.position);
         }
-        // Time is applied here on top of the Time factor already inside ElectroMagneticForce.
-        return force_vector * Settings.Time;
+        return force_vector;
     }
 
     public static Vector3 CalculateStrongNuclearForces (Particle particle) {

@@ -39,8 +39,8 @@ public class JobTests
     {
         string start = "scroll=-1 C StrongNuclearForceToggle=off CoulombConstantField=2 TimeScaleField=0.5";
         Play(start, "ParticleCreateChargeField=-1 370,300 Mouse0", "ParticleCreateChargeField=1 430,300 Mouse0", "PausedToggle=off");
-        // k q1 q2 / r^2 x Time along the 2 units between them, x Time twice more into velocity.
-        Assert.Equal(0.125f, Particles[0].Velocity.x, 4);
+        // k q1 q2 / r^2 x Time along the 2 units between them, x Time again into velocity.
+        Assert.Equal(0.25f, Particles[0].Velocity.x, 4);
         Assert.True(Gap() < 2);
         Play(start, "370,300 Mouse0", "430,300 Mouse0", "PausedToggle=off");
         Assert.True(Gap() > 2);
