@@ -41,7 +41,7 @@ public class Particle : MonoBehaviour
         if (transform.position.x > Physics.Settings.UniverseHorizontalSize){
             // Clamping to the border and zeroing that velocity axis makes walls stop particles
             // rather than bounce them.
-            transform.transform.position = new Vector3 (Physics.Settings.UniverseHorizontalSize, transform.position.y, transform.position.z);
+            transform.position = new Vector3 (Physics.Settings.UniverseHorizontalSize, transform.position.y, transform.position.z);
             Velocity.x = 0;
         }
         else if (transform.position.x < -Physics.Settings.UniverseHorizontalSize) {
